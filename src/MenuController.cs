@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty MonoBehaviour with no behaviour.
+/// </summary>
+public class MenuController : MonoBehaviour
+{
+}

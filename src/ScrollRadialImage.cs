@@ -1,0 +1,97 @@
+using UnityEngine;
+
+public partial class ScrollRadialImage : MonoBehaviour {
+
+    float _range;
+    [Range(0f,1f)]
+    public float range;
+
+    private Mesh viewedModel;
+    float _lastRange;
+
+    /// <summary>
+    /// Clockwise angles from top centre to each corner of a unit square centred on the origin;
+    /// points lists those corners.
+    /// </summary>
+    float[] angles = new float[] {0,45,135,225,315,360};
+    Vector3[] points = new Vector3[]
+        {
+            new Vector3(0,0.5f,0),
+            new Vector3(0.5f,0.5f,0),
+            new Vector3(.5f,-0.5f,0),
+            new Vector3(-0.5f,-0.5f,0),
+            new Vector3(-0.5f,0.5f,0),
+            new Vector3(0,0.5f,0)
+        };
+
+    /// <summary>
+    /// Each UV is its point shifted by 0.5 on both axes.
+    /// </summary>
+    Vector2[] uvs = new Vector2[]
+    {
+        new Vector2(0.5f,1),
+        new Vector2(1f,1f),
+        new Vector2(1f,0f),
+        new Vector2(0f,0f),
+        new Vector2(0,1),
+        new Vector2(0.5f,1)
+    };
+	// Update is called once per frame
+	void Update () {
+        // The mesh is rebuilt only when range has changed.
+        if (_lastRange != range)
+            setNewRange();
+        
+        _lastRange = range;
+	}
+
+    int lastCount;
+
+    void Start()
+    {
+        _lastRange = range;
+        MeshFilter sourceCode = (MeshFilter)this.gameObject.GetComponent(typeof(MeshFilter));
+        // MeshFilter.mesh gives this object its own mesh instance, so edits do not reach other
+        // objects.
+        viewedModel = sourceCode.mesh;
+        changeMesh();
+    }
+    public void setNewRange()
+    {
+
+        changeMesh();
+    }
+
+    /// <summary>
+    /// Maps an angle in degrees to the square's edge by interpolating between corners; 90 falls
+    /// halfway from (0.5,0.5) to (0.5,-0.5), giving (0.5,0,0).
+    /// </summary>
+    Vector3 findPointRad(float angle)
+    {
+        // Both 0 and 360 return top centre, which also keeps i-1 from reaching -1.
+        if (angle >= 360 || angle <= 0)
+            return new Vector3(0,0.5f,0);
+
+        Vector3 p0 = Vector3.zero;
+        Vector3 p1 = Vector3.zero;
+        float da=0;
+        float d = 0;
+        for (int i = 0; i < 6; i++)
+        {
+            if (angles[i] >= angle)
+            {
+                p0 = points[i - 1];
+                p1 = points[i];
+                da = angles[i] - angles[i - 1];
+                d = angle - angles[i - 1];
+                break;
+            }
+        }
+
+        var dpr = (float)d / (float)da;
+
+        var mP = (p1 - p0)*dpr + p0;
+        return mP;
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Direction setup variant with no extra fields.
+/// </summary>
+public class SelectableDirectionSetuper : DirectionSetuper {
+
+}

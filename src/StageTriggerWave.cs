@@ -1,0 +1,183 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Wave owned by a StageController. It spawns zombies one at a time at random intervals, and while
+/// bornZombies is set each death adds createOnKill back.
+/// </summary>
+public class StageTriggerWave : ZombieTriggerWave
+{
+    public float zombieSpeed = 3;
+    public float minTime = 10, maxTime = 10;
+    public float createOnKill = 2;
+    public float zombieSpeedOffset = 0;
+    public StageController rootStageController;
+    public bool followPlayer = true;
+    public float delay = 0f;
+    public bool bornZombies = false;
+    public bool myCountOfZombie = false;
+    public float maxZombHealth;
+    float _timer = 0;
+
+	public StageTriggerWave WhoCalling;
+
+    /// <summary>
+    /// Sets a fresh budget, clears the death count and starts spawning.
+    /// </summary>
+    public void Activate(int cnt) {
+        count = cnt;
+        deadZombie = 0;
+        bornZombies = true;
+    }
+
+    void OnDrawGizmosSelected()
+    {
+        Gizmos.color = Color.red;
+        Gizmos.DrawSphere(transform.position, 1f);
+    }
+
+    void Update()
+    {
+        // delay only counts down while bornZombies is set. Spawning begins once it drops below
+        // zero.
+        if (delay < 0)
+        {
+            if (PlayerHero.instance.IsDead)
+            {
+                Destroy(this);
+                return;
+            }
+            if (_timer > 0)
+            {
+                _timer -= Time.deltaTime;
+            }
+            else if (count > 0 && bornZombies)
+            {
+                GenerateZombie();
+                // The next spawn comes after minTime to maxTime seconds. The equal defaults give a
+                // fixed 10 s.
+                _timer = Random.Range(minTime, maxTime);
+            }
+        }
+        else if (bornZombies)
+        {
+            delay -= Time.deltaTime;
+        }
+    }
+
+    protected override bool GenerateZombie()
+    {
+        if (count < 1)
+        {
+            return false;
+        }
+        count--;
+
+        // Weighted pick of a start point: weights 1 and 3 give borders 1 and 4, so d = 2.5 picks
+        // index 1.
+        List<float> borders = new List<float>();
+        var sumW = 0f;
+        foreach (var p in StartPoints)
+        {
+            sumW += p.weight;
+            borders.Add(sumW);
+        }
+        var d = Random.Range(0f, sumW);
+        var iSumW = -1;
+        var prevSum = 0f;
+        var id = 0;
+        while ((++iSumW) < borders.Count)
+        {
+            var currSum = borders[iSumW];
+            if (d >= prevSum && d <= currSum)
+            {
+                id = iSumW;
+                break;
+            }
+            prevSum = currSum;
+        }
+
+        // Spawns at the wave's own position. The chosen start point is only a move target.
+        GameObject go = UnityEngine.Instantiate(ZombiePrefab, transform.position, new Quaternion()) as GameObject;
+
+        UnityEngine.AI.NavMeshAgent znma = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        if (znma != null)
+        {
+            znma.avoidancePriority =
+                (int)(Random.value * (zombiMas.y - zombiMas.x) + zombiMas.x);
+        }
+
+        go.transform.parent = transform;
+
+        EnemyAI znm = go.GetComponent<EnemyAI>();
+        if (znm != null)
+        {
+            this.StartCoroutine(MoveZombie(go, znma));
+            zombieList.Add(znm);
+
+            if (followPlayer)
+            {
+                znm.Follow(PlayerHero.instance.transform);
+            }
+            else
+            {
+                znm.MoveTo(StartPoints[id]);
+            }
+            // Speed is zombieSpeed minus up to zombieSpeedOffset: 3 with an offset of 1 gives 2 to
+            // 3.
+            znm.walkSpeed = zombieSpeed - UnityEngine.Random.Range(0, zombieSpeedOffset);
+            znm.onTotalDefeat = () => { Report(); };
+
+            if (maxZombHealth > 0)
+            {
+                znm.maxHealth = maxZombHealth;
+                znm.health = maxZombHealth;
+            }
+            znm.GetComponent<Collider>().isTrigger = true;
+        }
+        return true;
+    }
+
+    IEnumerator MoveZombie(GameObject obj, UnityEngine.AI.NavMeshAgent znma)
+    {
+        // The agent is switched off around the move so the new position is applied.
+        znma.enabled = false;
+        obj.transform.position = transform.position;
+        znma.enabled = true;
+        yield return null;
+    }
+
+    protected override IEnumerator GenerateZombieCorotine()
+    {
+        yield return null;
+    }
+
+    public override void Report()
+    {
+        deadZombie++;
+        if (this.bornZombies)
+        {
+
+            // A death refills the budget of this wave or, if set, of WhoCalling.
+            if (WhoCalling == null)
+            {
+                count += createOnKill;
+            }
+            else
+            {
+                WhoCalling.count += createOnKill;
+            }
+        }
+    }
+
+    public void OnTimerDone()
+    {
+        followPlayer = true;
+        foreach (var e in zombieList)
+        {
+            if (e != null && e.gameObject != null)
+                e.Follow(PlayerHero.instance.transform);
+        }
+    }
+}

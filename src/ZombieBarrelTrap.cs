@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Same behaviour as Trap and adds nothing.
+/// </summary>
+public class ZombieBarrelTrap : Trap {
+}
