@@ -304,9 +304,11 @@ public class EnemyAI : Trap
 		ObjectState = State.TotalAnnihilation;
 		GetComponent<Collider>().enabled = false;
 		agent.enabled = false;
-		// Reborn zombies skip the base defeat so the object is kept.
+		// Reborn zombies skip the base defeat so the object is kept, and rise again.
 		if (!canReborn) {
 			base.OnDefeat(true);
+		} else {
+			StartCoroutine(Reborn());
 		}
 	}
 

@@ -7,7 +7,7 @@ using System;
  */ 
 public class GunCabinet : ToggleGroup {
 
-	public event Action<WeaponType> onGunPicked = (t) => {};
+	public event Action<WeaponType> onGunPicked = (t) => { GameConfig.CurrentWeapon = t; PlayerHero.instance.SetWeapon(t); };
 	public AudioSource pickWeaponAudio;
 
 	protected override void onSwitchToggled(string id) {

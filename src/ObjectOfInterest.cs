@@ -60,6 +60,6 @@ public class ObjectOfInterest:MonoBehaviour
 
     public enum Type
     {
-        Visuial,Sound
+        Visuial,Sound,Player
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 
 /// <summary>
 /// Slides along local X as the view turns, up to maxDist. Beyond that, the parent orbits the camera

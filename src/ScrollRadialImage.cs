@@ -94,4 +94,34 @@ public partial class ScrollRadialImage : MonoBehaviour {
         return mP;
     }
 
+    /// <summary>
+    /// Rebuilds viewedModel as a fan from the centre through the corners below range * 360 degrees,
+    /// ending on the edge at that angle.
+    /// </summary>
+    void changeMesh()
+    {
+        float a = range * 360;
+        int n = 0;
+        while (n < angles.Length && angles[n] < a) n++;
+        var verts = new Vector3[n + 2];
+        var uv = new Vector2[n + 2];
+        var tris = new int[n * 3];
+        System.Array.Copy(points, 0, verts, 1, n);
+        System.Array.Copy(uvs, 0, uv, 1, n);
+        verts[n + 1] = findPointRad(a);
+        uv[0] = new Vector2(0.5f, 0.5f);
+        uv[n + 1] = new Vector2(verts[n + 1].x + 0.5f, verts[n + 1].y + 0.5f);
+        for (int i = 0; i < n; i++)
+        {
+            tris[i * 3 + 1] = i + 1;
+            tris[i * 3 + 2] = i + 2;
+        }
+        // Fewer vertices than the last build would leave triangles pointing past the end.
+        if (verts.Length != lastCount)
+            viewedModel.Clear();
+        lastCount = verts.Length;
+        viewedModel.vertices = verts;
+        viewedModel.uv = uv;
+        viewedModel.triangles = tris;
+    }
 }

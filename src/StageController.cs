@@ -149,7 +149,7 @@ public class StageController : MonoBehaviour
 
     void Move()
     {
-        if (!moved && (_agent == null || _agent.enabled))
+        if (_agent == null || _agent.enabled)
         {
             if (_agent == null)
             {

@@ -99,7 +99,7 @@ public class StageTriggerWave : ZombieTriggerWave
         }
 
         // Spawns at the wave's own position. The chosen start point is only a move target.
-        GameObject go = UnityEngine.Instantiate(ZombiePrefab, transform.position, new Quaternion()) as GameObject;
+        GameObject go = Instantiate(ZombiePrefab, transform.position, new Quaternion()) as GameObject;
 
         UnityEngine.AI.NavMeshAgent znma = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
         if (znma != null)

@@ -95,7 +95,7 @@ public class TaskUI : MonoBehaviour {
         int score2 = grenadeKills * grenadeKillsScore;
         int score3 = headShots * headShotsScore;
         int score = score1 + score2 + score3;
-        int kills = zombiesKilled + headShots + headShots;
+        int kills = zombiesKilled + headShots + grenadeKills;
         // Rounded to hundredths of a second, e.g. 12.3456 s gives 1235 / 100 = 12.35.
         float time = Mathf.RoundToInt((Time.time - _gameTime) * 100f) / 100f;
         SetInfo("Results. " +

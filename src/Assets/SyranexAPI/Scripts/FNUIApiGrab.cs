@@ -17,9 +17,7 @@ namespace Assets.SyranexAPI.Scripts
     };
     public  EGrabType grabType;
     void Awake(){
-      // One value cannot equal both types, so this condition is never true and the handler is
-      // never added.
-      if (grabType == EGrabType.FullGamePrice && grabType == EGrabType.DiscountBadge) {
+      if (grabType == EGrabType.FullGamePrice || grabType == EGrabType.DiscountBadge) {
         SyranexAPIBilling.FullGamePurchaseTargetUpdated += OnFullGamePurchaseTargetUpdated;
       }
     }

@@ -11,6 +11,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
 
     public static class SyranexLocalization
     {
+        public delegate void Localize();
 
         /// <summary>
         /// Strings are kept in a static dictionary shared by the whole app.

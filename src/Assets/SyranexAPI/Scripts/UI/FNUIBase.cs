@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.SyranexAPI.Scripts;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 namespace Assets.SyranexAPI.Scripts.UI

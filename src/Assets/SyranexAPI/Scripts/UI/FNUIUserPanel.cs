@@ -614,7 +614,7 @@ namespace Assets.SyranexAPI.Scripts.UI
         public void OnRegisterLinkClick()
         {
             // PlayerPrefs value "SyranexStoreOffered": no key or 1 means the store offer is still
-            // pending. The first click sets it to 2 and does not open the URL; later clicks open
+            // pending. The first click sets it to 2 and shows the store offer; later clicks open
             // the URL directly.
             syranexStoreOfferOnRegisterClick = true;
 
@@ -623,6 +623,7 @@ namespace Assets.SyranexAPI.Scripts.UI
             {
                 Debug.Log("SyranexStoreOffered write Prefs 2");
                 PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+                ShowSyranexStorePanelOffer();
             }
             else
             {
@@ -637,13 +638,14 @@ namespace Assets.SyranexAPI.Scripts.UI
         // Open store app
         public void OnFibNetworkButtonClick()
         {
-            // Same pending-offer rule: the first click only records that the offer was made, and
+            // Same pending-offer rule: the first click shows the offer and records it as made, and
             // only later clicks open the app.
             if (!PlayerPrefs.HasKey("SyranexStoreOffered")||
                 PlayerPrefs.GetInt("SyranexStoreOffered") == 1)
             {
                 Debug.Log("SyranexStoreOffered write Prefs 2");
                 PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+                ShowSyranexStorePanelOffer();
             }
             else
             {

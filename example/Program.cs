@@ -1,0 +1,72 @@
+// The start: runs one level through the engine stand-in's host loop and prints what happens.
+// `--backend PORT` starts the SDK's backend stand-in on 127.0.0.1:PORT and adds the SDK objects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.SyranexAPI.Scripts;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Host.Reset();
+            Host.DataPath = Path.Combine(Path.GetTempPath(), "zombie-example-" + Environment.ProcessId);
+            Host.LevelLoader = name => Console.WriteLine("== level loaded: " + name);
+            SyranexServer.Server server = null;
+            if (args.Length > 1 && args[0] == "--backend") {
+                server = new SyranexServer.Server(int.Parse(args[1]), Path.Combine(Host.DataPath, "backend"),
+                    Path.Combine(AppContext.BaseDirectory, "Resources", "Localization"),
+                    new List<(string, string, string)>());
+                server.Start();
+                AddSdk(server.BaseUrl);
+            }
+
+            var level = Level.Build();
+            level.Weapon.OnAmmoChangedEvent += (count, clip) => Console.WriteLine("shot/refill: ammo " + count + "/" + clip);
+            Host.Step();
+            level.First.Activate();
+            var seen = new HashSet<EnemyAI>();
+            var dead = new HashSet<EnemyAI>();
+            var health = level.Player.Health;
+            while (Application.loadedLevelName == string.Empty && Time.time < 300) {
+                level.LookAtNearestZombie();
+                Host.Step();
+                foreach (var z in UnityEngine.Object.FindObjectsOfType<EnemyAI>()) {
+                    if (seen.Add(z)) {
+                        Console.WriteLine("spawned " + z.name + " at " + z.transform.position);
+                    }
+                    if (z.health <= 0 && dead.Add(z)) {
+                        Console.WriteLine("killed " + z.name);
+                    }
+                }
+                if (level.Player.Health != health) {
+                    health = level.Player.Health;
+                    Console.WriteLine("player health " + health);
+                }
+            }
+            Console.WriteLine(string.Format("end at {0:0.0} s: level {1}, player health {2}, zombies spawned {3}, killed {4}",
+                Time.time, Application.loadedLevelName, health, seen.Count, dead.Count));
+            Host.Quit();
+            if (server != null) {
+                server.Stop();
+            }
+            return 0;
+        }
+
+        // The SDK objects of the start scene, pointed at the backend by its setting.
+        static void AddSdk(string serverUrl)
+        {
+            var sdk = new GameObject("SyranexAPI");
+            sdk.SetActive(false);
+            sdk.AddComponent<SyranexAPI>().ServerUrl = serverUrl;
+            var events = sdk.AddComponent<SyranexAPIEvents>();
+            events.MaxEventBatchSize = 10;
+            events.EventBatchSendRate = 5;
+            sdk.AddComponent<SyranexAPIBilling>();
+            sdk.SetActive(true);
+        }
+    }
+}

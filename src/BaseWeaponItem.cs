@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class BaseWeaponItem : MonoBehaviour {
+    public float damage;
+}
