@@ -128,7 +128,7 @@ namespace SyranexServer
                     return new { received = events.Count };
                 case "POST api/account/signup":
                     string email = Text(body, "email");
-                    if (users.ContainsKey(email) || !signedUp.Add(email)) throw new FailException("UserAlreadyExists");
+                    if (users.ContainsKey(email) || !signedUp.Add(email)) throw new FailException("UserExist");
                     return new { email };
                 case "POST api/account/signin":
                     email = Text(body, "email");

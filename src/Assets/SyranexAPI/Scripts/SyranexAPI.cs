@@ -116,14 +116,16 @@ namespace Assets.SyranexAPI.Scripts
 
         /// <summary>
         /// Registers the device, then reads the application status; each answer moves the progress
-        /// on, the last to 1.
+        /// on, the last to 1. It waits one frame so that screens subscribing in their Start hear
+        /// every block.
         /// </summary>
-        void Start()
+        IEnumerator Start()
         {
+            yield return null;
             if (!NetworkAvailable)
             {
                 Block(AppBlockEventArgs.BlockEventType.NetworkUnavailable);
-                return;
+                yield break;
             }
             chain = gameObject.AddComponent<HttpRequestChain>();
             chain.Source = this;
@@ -141,9 +143,13 @@ namespace Assets.SyranexAPI.Scripts
                 InitializationProgressEvent(this, new InitializationProgressEventArgs { Progress = (float)++requestsDone / chain.RequestChain.Count });
         }
 
+        /// <summary>
+        /// The first failed request ends the chain, so start-up blocks once.
+        /// </summary>
         void OnRequestFail()
         {
             initFailed = true;
+            chain.RequestChain.Clear();
             Block(AppBlockEventArgs.BlockEventType.HTTPRequestFail);
         }
 
