@@ -82,13 +82,14 @@ namespace Example
             zombie.tag = "Zombie";
             Box(zombie, new Vector3(1, 2, 1)).center = new Vector3(0, 1, 0);
             var agent = zombie.AddComponent<NavMeshAgent>();
-            var bar = Host.Prefab("HealthBar", zombie);
+            var bar = Host.Prefab("HealthBar", Host.Prefab("BarHolder", zombie));
             var fill = Host.Prefab("Fill", bar);
             var healthBar = bar.AddComponent<HealthBar>();
             healthBar.fill = fill.AddComponent<SpriteRenderer>();
             var ai = zombie.AddComponent<EnemyAI>();
             ai.agent = agent;
             ai.healthBar = healthBar;
+            ai.activeInStart = true;
             ai.animator = zombie.AddComponent<Animator>();
             ai.interestList = new List<ObjectOfInterest.Type>();
             return zombie;

@@ -62,9 +62,9 @@ public class TaskUI : MonoBehaviour {
             int l_kills = PlayerPrefs.GetInt("l_kills");
             float l_time = PlayerPrefs.GetFloat("l_time");
 
-            // With no stored best yet, the best values default to the last game, so the comparison
-            // below does not overwrite them.
-            int b_score = PlayerPrefs.HasKey("b_score") ? PlayerPrefs.GetInt("b_score") : l_score;
+            // With no stored best yet, the best score defaults to -1, so the last game is stored as
+            // the best below.
+            int b_score = PlayerPrefs.HasKey("b_score") ? PlayerPrefs.GetInt("b_score") : -1;
             int b_kills = PlayerPrefs.HasKey("b_kills") ? PlayerPrefs.GetInt("b_kills") : l_kills;
             float b_time = PlayerPrefs.HasKey("b_time") ? PlayerPrefs.GetFloat("b_time") : l_time;
 

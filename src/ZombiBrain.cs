@@ -36,7 +36,7 @@ public class ZombiBrain : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject == player)
+        if (other.transform == player)
         {
             Debug.LogWarning("get pain");
         }
