@@ -1,5 +1,5 @@
 // The start: runs one level through the engine stand-in's host loop and prints what happens.
-// `--backend PORT` starts the SDK's backend stand-in on 127.0.0.1:PORT and adds the SDK objects.
+// `--backend PORT` starts the SDK's backend stand-in on 127.0.0.1:PORT and runs the SDK's start-up first.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +21,13 @@ namespace Example
                     Path.Combine(AppContext.BaseDirectory, "Resources", "Localization"),
                     new List<(string, string, string)>());
                 server.Start();
-                AddSdk(server.BaseUrl);
+                var block = StartSdk(server.BaseUrl);
+                if (block != null) {
+                    Console.WriteLine("== the SDK blocks the application (" + block + "): the level does not start");
+                    Host.Quit();
+                    server.Stop();
+                    return 0;
+                }
             }
 
             var level = Level.Build();
@@ -56,17 +62,26 @@ namespace Example
             return 0;
         }
 
-        // The SDK objects of the start scene, pointed at the backend by its setting.
-        static void AddSdk(string serverUrl)
+        // The SDK objects of the start scene, pointed at the backend by its setting. Start-up runs
+        // before the level: its block, if any, stands.
+        static string StartSdk(string serverUrl)
         {
             var sdk = new GameObject("SyranexAPI");
             sdk.SetActive(false);
-            sdk.AddComponent<SyranexAPI>().ServerUrl = serverUrl;
+            var api = sdk.AddComponent<SyranexAPI>();
+            api.ServerUrl = serverUrl;
             var events = sdk.AddComponent<SyranexAPIEvents>();
             events.MaxEventBatchSize = 10;
             events.EventBatchSendRate = 5;
             sdk.AddComponent<SyranexAPIBilling>();
+            string block = null;
+            var initialized = false;
+            api.BlockApplication += (s, e) => block = e.AppBlockType.ToString();
+            SyranexAPI.InitializationProgressEvent += (s, e) => Console.WriteLine("== SDK start-up progress " + e.Progress);
+            SyranexAPI.InitializedEvent += (s, e) => initialized = true;
             sdk.SetActive(true);
+            Host.RunUntil(() => block != null || initialized, 60);
+            return block;
         }
     }
 }
