@@ -484,6 +484,9 @@ public class EnemyAI : Trap
 				if (onTotalDefeat != null) {
 					onTotalDefeat();
 				}
+				if (deathTrigger != null) {
+					deathTrigger.Report();
+				}
 			}
 			if (animator != null) {					
 			animator.SetFloat("Speed", (_state == State.Walk || 

@@ -67,6 +67,7 @@ public class ZombieTriggerWave : TriggerDirSetup
         if (zombi != null)
         {
             zombi.MoveTo(StartPoints[i]);
+            zombi.toReport(this);
         }
         return true;
     }

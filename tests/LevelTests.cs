@@ -257,6 +257,8 @@ namespace Tests
             Assert.Equal(2, wave.zombieList.Count);
             Host.Run(10);
             Assert.Equal(2, wave.zombieList.Count);
+            wave.zombieList[0].ReceiveDamage(100);
+            Assert.Equal(0, wave.deadZombie);
         }
 
         [Fact]
