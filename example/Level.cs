@@ -50,12 +50,8 @@ namespace Example
 
             var holder = new GameObject("WeaponHolder");
             holder.transform.SetParent(body.transform, false);
-            var weapon = new GameObject("Pistol");
-            weapon.transform.SetParent(holder.transform, false);
-            level.Weapon = weapon.AddComponent<SimpleWeapon>();
-            level.Weapon.View.psList.Add(weapon.AddComponent<ParticleSystem>());
             var weaponHolder = holder.AddComponent<WeaponHolder>();
-            weaponHolder.weapons.Add(level.Weapon);
+            level.Weapon = AddWeapon(weaponHolder, "Pistol", WeaponType.Pistol);
 
             var head = new GameObject("Head");
             head.transform.SetParent(body.transform, false);
@@ -73,6 +69,18 @@ namespace Example
             body.SetActive(true);
             StageController.SetPlayerAgent(agent);
             return level;
+        }
+
+        // A gun in the holder, with its muzzle particles.
+        public static SimpleWeapon AddWeapon(WeaponHolder holder, string name, WeaponType type)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(holder.transform, false);
+            var weapon = go.AddComponent<SimpleWeapon>();
+            weapon.Type = type;
+            weapon.View.psList.Add(go.AddComponent<ParticleSystem>());
+            holder.weapons.Add(weapon);
+            return weapon;
         }
 
         // A zombie prefab: EnemyAI with its agent, collider, animator and health bar.

@@ -39,13 +39,8 @@ namespace Tests
 
         SimpleWeapon AddRifle(Level to)
         {
-            var go = new GameObject("Rifle");
-            go.transform.SetParent(to.Player.weaponHolder.transform, false);
-            var rifle = go.AddComponent<SimpleWeapon>();
-            rifle.Type = WeaponType.Rifle;
+            var rifle = Level.AddWeapon(to.Player.weaponHolder, "Rifle", WeaponType.Rifle);
             rifle.Stats.ClipSize = 30;
-            rifle.View.psList.Add(go.AddComponent<ParticleSystem>());
-            to.Player.weaponHolder.weapons.Add(rifle);
             return rifle;
         }
 

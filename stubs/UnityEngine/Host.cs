@@ -58,8 +58,8 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
             Time.time = (float)time;
-            foreach (var c in Live()) if (!c.started && c.live) { c.started = true; Call(c, "Start"); }
-            foreach (var c in Live()) if (c.started && c.live) Call(c, "Update");
+            foreach (var c in Components<MonoBehaviour>()) if (!c.started && c.live) { c.started = true; Call(c, "Start"); }
+            foreach (var c in Components<MonoBehaviour>()) if (c.started && c.live) Call(c, "Update");
             RunRoutines(false);
             foreach (var v in invokes.ToArray())
             {
@@ -106,12 +106,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static GameObject[] SceneObjects() { return objects.Where(g => !g.destroyed && !g.transform.root.gameObject.asset).ToArray(); }
-        static List<Component> Live()
-        {
-            var list = new List<Component>();
-            foreach (var go in SceneObjects()) if (go.activeInHierarchy) foreach (var c in go.components) if (c is MonoBehaviour) list.Add(c);
-            return list;
-        }
         internal static List<T> Components<T>() where T : Component
         {
             var list = new List<T>();
