@@ -28,7 +28,7 @@ public class Barrel : MonoBehaviour {
             if (_fireTimer > 0f) {
                 _fireTimer -= Time.deltaTime;
                 if (useBar)
-                    bar.SetValue(_fireTimer / fireTime);
+                    bar.SetValue(Mathf.Max(_fireTimer, 0f) / fireTime);
             } else {
                 fire.Stop();
                 viewTrigger.enabled = false;

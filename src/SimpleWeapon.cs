@@ -47,10 +47,14 @@ public class SimpleWeapon : MonoBehaviour {
         var raycaster = PlayerHero.instance.Raycaster;
         RaycastHit hit;
         if (Physics.Raycast(raycaster.CurrentRaycast, out hit, Mathf.Infinity, raycaster.ShootingLayerMask)) {
-            foreach (var f in hit.collider.GetComponents<IFireable>()) {
+            // A target with an IFireable takes the shot through OnFire alone; others get ReceiveDamage.
+            var fireables = hit.collider.GetComponents<IFireable>();
+            foreach (var f in fireables) {
                 f.OnFire(this);
             }
-            hit.collider.SendMessage("ReceiveDamage", Stats.Damage, SendMessageOptions.DontRequireReceiver);
+            if (fireables.Length == 0) {
+                hit.collider.SendMessage("ReceiveDamage", Stats.Damage, SendMessageOptions.DontRequireReceiver);
+            }
         }
         if (ammo <= 0) {
             Reload();

@@ -234,7 +234,9 @@ namespace Tests
             var barrel = go.AddComponent<Barrel>();
             barrel.fire = go.AddComponent<ParticleSystem>();
             barrel.viewTrigger = go.AddComponent<ObjectViewTrigger>();
-            barrel.useBar = false;
+            barrel.bar = new GameObject("Bar").AddComponent<HealthBar>();
+            barrel.bar.transform.SetParent(go.transform, false);
+            barrel.bar.fill = new GameObject("Fill").AddComponent<SpriteRenderer>();
             barrel.fireTime = barrel.reloadTime = 2;
             var trigger = go.AddComponent<ObjectCollisionTrigger>();
             trigger.triggerObjList.Add(go);
@@ -245,11 +247,14 @@ namespace Tests
             Assert.True(barrel.viewTrigger.enabled);
             Host.Run(2.1f);
             Assert.False(barrel.fire.isPlaying);
+            Assert.True(go.activeSelf && barrel.bar.gameObject.activeSelf);
             barrel.OnFireTrigger(level.Player.gameObject);
             Assert.False(barrel.fire.isPlaying);
             Host.Run(2f);
             barrel.OnFireTrigger(level.Player.gameObject);
             Assert.True(barrel.fire.isPlaying);
+            Host.Run(1f);
+            Assert.True(go.activeSelf && barrel.bar.gameObject.activeSelf);
         }
 
         [Fact]
@@ -271,7 +276,7 @@ namespace Tests
             shotBear.bearTrapClosed = new GameObject("Closed2");
             shotBear.gameObject.SetActive(true);
             var net = Thing("Net", new Vector3(1, 1.7f, 9)).AddComponent<NetTrap>();
-            net.maxHealth = 2;
+            net.maxHealth = 3;
             net.listEmitters = new List<ParticleSystem> { net.gameObject.AddComponent<ParticleSystem>() };
             net.listEmitters[0].Play();
             net.gameObject.SetActive(true);
@@ -280,7 +285,13 @@ namespace Tests
             Assert.True(shotBear.bearTrapClosed.activeSelf);
             Assert.False(shotBear.GetComponent<Collider>().enabled);
             level.Head.transform.LookAt(net.transform.position);
-            Host.Run(0.3f);
+            Assert.True(Host.RunUntil(() => net.health < 3, 1));
+            Assert.Equal(2, net.health);
+            Assert.True(Host.RunUntil(() => net.health < 2, 1));
+            Assert.Equal(1, net.health);
+            Assert.True(net.listEmitters[0].isPlaying);
+            Host.Run(0.5f);
+            Assert.Single(Host.Logs, "Warning: NetTrap OnDefeat");
             Assert.False(net.listEmitters[0].isPlaying);
             Assert.False(net.canDamagePlayer);
         }
