@@ -32,6 +32,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AThrowingInitializedListenerDoesNotSkipTheLicenceBlock()
+        {
+            SyranexAPI.InitializedEvent += (s, e) => throw new System.InvalidOperationException("listener");
+            AddSdk();
+            AddScreens();
+            Assert.True(Wait(() => Initialized && MenuOpen));
+            Assert.Equal(new[] { Block.TrialEnd }, Blocks);
+        }
+
+        [Fact]
         public void StartUpWithoutNetworkOrBackendShowsTheMatchingError()
         {
             Application.internetReachability = NetworkReachability.NotReachable;
@@ -39,7 +49,7 @@ namespace Tests
             AddScreens();
             Host.Run(0.1f);
             Assert.Equal(new[] { Block.NetworkUnavailable }, Blocks);
-            Assert.Equal("start_error_no_network", StartScreen.ErrorText.GetComponent<TextLocalization>().Key);
+            Assert.Equal("No network connection. Please connect to the internet.", StartScreen.ErrorText.text);
             Assert.False(StartScreen.ProgressBar.gameObject.activeSelf);
 
             Host.Reset();
@@ -50,7 +60,7 @@ namespace Tests
             Assert.True(Wait(() => Blocks.Count > 0));
             Host.Run(0.2f);
             Assert.Equal(new[] { Block.HTTPRequestFail }, Blocks);
-            Assert.Equal("start_error_http", StartScreen.ErrorText.GetComponent<TextLocalization>().Key);
+            Assert.Equal("Could not reach the server. Please try again later.", StartScreen.ErrorText.text);
             Assert.False(Initialized);
             Assert.Empty(Progress);
         }
@@ -161,7 +171,18 @@ namespace Tests
                 g.gameObject.AddComponent<Text>();
                 g.enabled = false;
             });
+            var badge = Ui<FNUIApiGrab>("Badge", g => {
+                g.grabType = FNUIApiGrab.EGrabType.DiscountBadge;
+                g.gameObject.AddComponent<Text>();
+                g.gameObject.AddComponent<Image>();
+            });
+            Ui<FNUIApiGrab>("ImageBadge", g => {
+                g.grabType = FNUIApiGrab.EGrabType.DiscountBadge;
+                g.gameObject.AddComponent<Image>();
+            });
             Assert.True(Wait(() => Initialized && MenuOpen));
+            Assert.Equal(string.Empty, badge.GetComponent<Text>().text);
+            Assert.False(badge.GetComponent<Image>().enabled);
             Assert.Equal("full_game", Billing.PurchaseTarget.AndroidTemplate.SKU);
             Assert.Equal("4.99 USD", buy.PriceText.text);
             Assert.Equal("4.99 USD", price.GetComponent<Text>().text);
@@ -171,6 +192,14 @@ namespace Tests
             Host.Run(0.2f);
             Assert.Contains("Log: SyranexAPIBilling:Purchase failed", Host.Logs);
             Assert.False(File.Exists(Path.Combine(BackendDir, "purchases.jsonl")));
+            Assert.True(Panel.BuyButton.activeSelf && Panel.TrialEndText.activeSelf);
+
+            // A paid purchase is accepted by the backend, whose status read again keeps the game locked.
+            AndroidInAppPurchaseManager.Instance.TestPayNextPurchase();
+            Panel.OnBuyButtonClick();
+            Assert.True(Wait(() => Host.Logs.Count(l => l == "Log: SyranexAPI:api/app/status:Status Code:200") == 2));
+            Assert.Single(File.ReadAllLines(Path.Combine(BackendDir, "purchases.jsonl")));
+            Assert.False(Api.IsPurchased);
             Assert.True(Panel.BuyButton.activeSelf && Panel.TrialEndText.activeSelf);
         }
 

@@ -17,7 +17,8 @@ namespace Assets.SyranexAPI.Scripts
     };
     public  EGrabType grabType;
     void Awake(){
-      if (grabType == EGrabType.FullGamePrice || grabType == EGrabType.DiscountBadge) {
+      // Only a price label follows the purchase target; a discount badge keeps its discount.
+      if (grabType == EGrabType.FullGamePrice) {
         SyranexAPIBilling.FullGamePurchaseTargetUpdated += OnFullGamePurchaseTargetUpdated;
       }
     }

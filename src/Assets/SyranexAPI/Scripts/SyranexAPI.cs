@@ -121,6 +121,8 @@ namespace Assets.SyranexAPI.Scripts
         /// </summary>
         IEnumerator Start()
         {
+            // The strings on hand are loaded first, so that a start-up error shows words.
+            new LocalizationController().LoadStored();
             yield return null;
             if (!NetworkAvailable)
             {
@@ -154,17 +156,24 @@ namespace Assets.SyranexAPI.Scripts
         }
 
         /// <summary>
-        /// A start-up with a failed request stays blocked and is not initialized.
+        /// A start-up with a failed request stays blocked and is not initialized. The licence check
+        /// runs whatever a listener throws.
         /// </summary>
         void OnInitialized()
         {
             if (initFailed)
                 return;
-            if (InitializedEvent != null)
-                InitializedEvent(this, EventArgs.Empty);
-            new LocalizationController().Init();
-            SyranexAPIEvents.Instance.StartSessionEvent();
-            CheckIsApplicationAvailable();
+            try
+            {
+                if (InitializedEvent != null)
+                    InitializedEvent(this, EventArgs.Empty);
+                new LocalizationController().Init();
+                SyranexAPIEvents.Instance.StartSessionEvent();
+            }
+            finally
+            {
+                CheckIsApplicationAvailable();
+            }
         }
 
         void Block(AppBlockEventArgs.BlockEventType type)
@@ -255,18 +264,22 @@ namespace Assets.SyranexAPI.Scripts
                 }, fail);
         }
 
+        /// <summary>
+        /// Once the backend accepts a receipt the status is read again before ok, so that the
+        /// backend stays the one authority on the licence.
+        /// </summary>
         public IEnumerator SendAndroidPurchase(string receipt, Action ok, Action fail)
         {
             purchaseToken = receipt;
             return Send("api/purchase/android", new SyranexAPIPayments.AndroidPurchase { userGuid = UserGuid, receipt = receipt },
-                (text, data) => ok(), (message, e) => fail());
+                (text, data) => StartCoroutine(GetAppStatus(ok, fail)), (message, e) => fail());
         }
 
         public IEnumerator SendIOSPurchase(string receipt, Action ok, Action fail)
         {
             purchaseToken = receipt;
             return Send("api/purchase/ios", new SyranexAPIPayments.IOSPurchase { userGuid = UserGuid, receipt = receipt },
-                (text, data) => ok(), (message, e) => fail());
+                (text, data) => StartCoroutine(GetAppStatus(ok, fail)), (message, e) => fail());
         }
 
         /// <summary>

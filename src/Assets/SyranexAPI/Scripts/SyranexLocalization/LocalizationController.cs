@@ -45,6 +45,15 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
         }
 
         /// <summary>
+        /// Loads the stored English, else the bundled English, without asking the backend.
+        /// </summary>
+        public void LoadStored()
+        {
+            _defaultEngLocalizationPath = Application.persistentDataPath + "/Localization/" + "English" + ".txt";
+            OnFail();
+        }
+
+        /// <summary>
         /// Fallback order is the downloaded English file, then the English text bundled in
         /// Resources; if neither exists the exception escapes to the caller.
         /// </summary>
