@@ -103,7 +103,7 @@ namespace Example
             return zombie;
         }
 
-        public static StageController Stage(string name, Vector3 at, Vector3 destination, StageTriggerWave wave)
+        public static StageController Stage(string name, Vector3 at, Vector3 destination, params StageTriggerWave[] waves)
         {
             var go = new GameObject(name);
             go.transform.position = at;
@@ -111,7 +111,7 @@ namespace Example
             dest.transform.position = destination;
             var stage = go.AddComponent<StageController>();
             stage.destination = dest.transform;
-            stage.ztwList = new List<StageTriggerWave> { wave };
+            stage.ztwList = new List<StageTriggerWave>(waves);
             return stage;
         }
 
@@ -128,14 +128,17 @@ namespace Example
             return wave;
         }
 
-        // The route: two stages, each with a wave; an end trigger of the first hands over to the
-        // second, which waits for kill-all and loads the next level.
+        // The route: three stages. The first walks to its end trigger while its wave spawns and
+        // refills on kills; the trigger stops that wave and hands over to the second, whose kill-all
+        // holds the player until its own wave (no refill on kills) is cleared. Then the player walks
+        // to the second end trigger, which hands over to the last stage: it loads the next level.
         public static Level Build()
         {
             var level = BuildPlayer(Vector3.zero);
             var prefab = ZombiePrefab();
             level.FirstWave = Wave("Wave1", new Vector3(0, 0, 14), prefab, 3);
             level.SecondWave = Wave("Wave2", new Vector3(0, 0, 26), prefab, 3);
+            level.SecondWave.createOnKill = 0;
             level.First = Stage("Stage1", Vector3.zero, new Vector3(0, 0, 12), level.FirstWave);
             level.First.zombiesToCreate = 3;
             level.Second = Stage("Stage2", new Vector3(0, 0, 12), new Vector3(0, 0, 24), level.SecondWave);
@@ -144,16 +147,23 @@ namespace Example
             level.KillAll = level.Second.gameObject.AddComponent<KillAllCondition>();
             level.KillAll.stageCont = level.Second;
             level.Second.startCondition = level.KillAll;
-            level.Second.loadLevel = "Level2";
+            level.Second.next = Stage("Stage3", new Vector3(0, 0, 24), new Vector3(0, 0, 24));
+            level.Second.next.loadLevel = "Level2";
+            EndTrigger(level.First);
+            EndTrigger(level.Second);
+            return level;
+        }
 
-            var end = new GameObject("Stage1End");
-            end.transform.position = new Vector3(0, 1, 12);
+        // A trigger at the stage's destination that hands over to its next stage.
+        static void EndTrigger(StageController stage)
+        {
+            var end = new GameObject(stage.name + "End");
+            end.transform.position = stage.destination.position + Vector3.up;
             end.layer = 2;
             Box(end, new Vector3(4, 2, 1), true);
             var trigger = end.AddComponent<ObjectCollisionTrigger>();
-            trigger.triggerObjList.Add(level.First.gameObject);
+            trigger.triggerObjList.Add(stage.gameObject);
             trigger.triggerMethod = "StopAllZombies";
-            return level;
         }
 
         // The headset: the player looks at the nearest living zombie.

@@ -1,8 +1,11 @@
-// The start: runs one level through the engine stand-in's host loop and prints what happens.
-// `--backend PORT` starts the SDK's backend stand-in on 127.0.0.1:PORT and runs the SDK's start-up first.
+// The start: starts the SDK's backend stand-in on 127.0.0.1 (`--port PORT`, else a free port), runs
+// the SDK's start-up, and only when it has initialized with no block runs one level through the
+// engine stand-in's host loop, printing what happens.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Assets.SyranexAPI.Scripts;
 using UnityEngine;
 
@@ -15,19 +18,16 @@ namespace Example
             Host.Reset();
             Host.DataPath = Path.Combine(Path.GetTempPath(), "zombie-example-" + Environment.ProcessId);
             Host.LevelLoader = name => Console.WriteLine("== level loaded: " + name);
-            SyranexServer.Server server = null;
-            if (args.Length > 1 && args[0] == "--backend") {
-                server = new SyranexServer.Server(int.Parse(args[1]), Path.Combine(Host.DataPath, "backend"),
-                    Path.Combine(AppContext.BaseDirectory, "Resources", "Localization"),
-                    new List<(string, string, string)>());
-                server.Start();
-                var block = StartSdk(server.BaseUrl);
-                if (block != null) {
-                    Console.WriteLine("== the SDK blocks the application (" + block + "): the level does not start");
-                    Host.Quit();
-                    server.Stop();
-                    return 0;
-                }
+            var server = new SyranexServer.Server(args.Length > 1 && args[0] == "--port" ? int.Parse(args[1]) : FreePort(),
+                Path.Combine(Host.DataPath, "backend"), Path.Combine(AppContext.BaseDirectory, "Resources", "Localization"),
+                new List<(string, string, string)>());
+            server.Start();
+            var stop = StartSdk(server.BaseUrl);
+            if (stop != null) {
+                Console.WriteLine("== " + stop + ": the level does not start");
+                Host.Quit();
+                server.Stop();
+                return 0;
             }
 
             var level = Level.Build();
@@ -56,14 +56,21 @@ namespace Example
             Console.WriteLine(string.Format("end at {0:0.0} s: level {1}, player health {2}, zombies spawned {3}, killed {4}",
                 Time.time, Application.loadedLevelName, health, seen.Count, dead.Count));
             Host.Quit();
-            if (server != null) {
-                server.Stop();
-            }
+            server.Stop();
             return 0;
         }
 
+        public static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
         // The SDK objects of the start scene, pointed at the backend by its setting. Start-up runs
-        // before the level: its block, if any, stands.
+        // before the level: what stops the level (a block, or no answer in time) is returned.
         static string StartSdk(string serverUrl)
         {
             var sdk = new GameObject("SyranexAPI");
@@ -81,7 +88,10 @@ namespace Example
             SyranexAPI.InitializedEvent += (s, e) => initialized = true;
             sdk.SetActive(true);
             Host.RunUntil(() => block != null || initialized, 60);
-            return block;
+            if (block != null) {
+                return "the SDK blocks the application (" + block + ")";
+            }
+            return initialized ? null : "SDK start-up neither initialized nor blocked in time";
         }
     }
 }

@@ -44,15 +44,23 @@ namespace Tests
         }
 
         [Fact]
-        public void TheExampleLevelRunsItsRouteToTheNextLevel()
+        public void TheExampleLevelIsHeldByKillAllUntilItsWaveIsClearedThenLoadsTheNextLevel()
         {
             var level = Level.Build();
             Host.Step();
             level.First.Activate();
+            float heldTo = 0, heldFor = 0;
             Assert.True(Host.RunUntil(() => {
                 level.LookAtNearestZombie();
+                if (level.First == null && !level.KillAll.OpenRequest()) {
+                    heldTo = Mathf.Max(heldTo, level.Player.transform.position.z);
+                    heldFor += Time.deltaTime;
+                }
                 return Application.loadedLevelName != string.Empty;
-            }, 60));
+            }, 120));
+            Assert.InRange(heldTo, 11, 12.5f);
+            Assert.True(heldFor > 3);
+            Assert.Equal(2, level.SecondWave.deadZombie);
             Assert.Equal("Level2", Application.loadedLevelName);
             Assert.True(GameConfig.finishLevel);
         }
