@@ -95,12 +95,12 @@ public class CircleAimAlphaController : MonoBehaviour
 		if (reload) {
 			ourColor = goalC.GetComponent<Renderer>().material.GetColor ("_Color");
 			ourColor.a = 0.5f;
-		} else if (transform.localScale.x <= sizeFire) {
+		} else if (transform.localScale.x >= sizeFire) {
 			if (Mathf.Abs(transform.localScale.x - sizeNormal) < 0.01) {
 				ourColor.a = 0;
 			} else {
-				// Alpha runs from 0.2 at sizeFire upward as the scale drops below it; since
-				// sizeFire is below sizeNormal the divisor is negative.
+				// Alpha runs from 0.2 at sizeFire upward as the scale grows towards sizeNormal;
+				// both the numerator and the divisor are negative.
 				ourColor.a = 0.2f + 0.8f * (sizeFire - transform.localScale.x)/(sizeFire - sizeNormal);
 			}
 		} else {

@@ -339,8 +339,6 @@ public class EnemyAI : Trap
 	/// refresh follow paths and pick random wander points.
 	/// </summary>
 	public void Scan(){
-		if(ObjectState==State.Disabled)
-			return;
 		if(ObjectState==State.FindInterest){
 			float summ=0;
 			Collider[] viewList=Physics.OverlapSphere(transform.position,scanRadius);
@@ -444,7 +442,7 @@ public class EnemyAI : Trap
 						return;
 				_waitingState=value;
 				StopCoroutine("ObjectStateChange");
-				StartCoroutine(ObjectStateChange());
+				StartCoroutine("ObjectStateChange");
 			}
 		}
 	}

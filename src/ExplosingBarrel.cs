@@ -19,7 +19,7 @@ public class ExplosingBarrel : DefaultObject
         BaseWeaponItem bullet = obj.GetComponent<BaseWeaponItem>();
         if (boom != null)
         {
-            ReceiveDamage(bullet.damage);
+            ReceiveDamage(bullet != null ? bullet.damage : maxHealth);
         }
         else if (bullet != null)
         {

@@ -109,7 +109,7 @@ public class FireColliderSystem : MonoBehaviour {
             var go = hit.collider.gameObject;
             var breakOut = false;
 
-            if ((go.layer & ~UILayerMask.value) > 0)
+            if (((1 << go.layer) & ~UILayerMask.value) != 0)
             {
                 // first check if we're looking at buttons
                 var triggers = go.GetComponents<BaseSightTrigger>();

@@ -34,11 +34,12 @@ public class HitPart : DefaultObject {
 
         if (health > 0)
         {
-            if (health <= 0 && helmet != null)
+            if (helmet != null)
             {
                 var rig = helmet.AddComponent<Rigidbody>();
                 rig.AddForce(-(PlayerHero.instance.transform.position - helmet.transform.position).normalized*20f);
                 helmet.transform.parent = null;
+                helmet = null;
             }
         }
         else

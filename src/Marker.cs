@@ -37,12 +37,14 @@ public class Marker : MonoBehaviour {
 				}
 				Debug.Log (xAngle + " " + yAngle + "   :  Angeles");
 			} else {
-				// Takes the last object tagged "Ar"; if none exists myCam stays null and the next
-				// line throws.
+				// Takes the last object tagged "Ar"; if none exists yet myCam stays null and the next
+				// frame looks again.
 				foreach (GameObject kie in GameObject.FindGameObjectsWithTag("Ar")) {
 					myCam = kie.transform;
 				}
-				myCam.GetComponent<Camera>().depth = 2;
+				if (myCam != null) {
+					myCam.GetComponent<Camera>().depth = 2;
+				}
 			}
 		}
 	}

@@ -266,7 +266,7 @@ public class PlayerHero : MonoBehaviour {
     private void OnDestroy() {
         if (currentWeapon != null) {
             currentWeapon.OnAmmoChangedEvent -= HUDManager.SetAmmo;
-            currentWeapon.OnReloadStartedEvent -= HUDManager.DisplayReload;
+            currentWeapon.OnReloadStartedEvent -= processReloadStart;
         }
     }
 

@@ -9,13 +9,13 @@ public class TemplateRotator: MonoBehaviour {
     
     void Update()
     {
-        // GetKey stays true every frame while held, so holding 2 or 3 swaps the template every
-        // frame.
-        if (Input.GetKey("2"))
+        // GetKeyDown is true only in the frame the key goes down, so each press swaps the template
+        // once.
+        if (Input.GetKeyDown("2"))
         {
             ShowNext();
         }
-        if (Input.GetKey("3"))
+        if (Input.GetKeyDown("3"))
         {
             ShowPrev();
         }

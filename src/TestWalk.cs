@@ -21,7 +21,7 @@ public class TestWalk : MonoBehaviour
         if (CameraGO.transform.localEulerAngles.x > 20 && CameraGO.transform.localEulerAngles.x <= 180)
         {
             Vector3 dir = CameraGO.transform.forward;
-            dir += new Vector3(0, dir.y,0);
+            dir -= new Vector3(0, dir.y,0);
 
             transform.position += (dir * Time.deltaTime * speed);
         }
@@ -29,7 +29,7 @@ public class TestWalk : MonoBehaviour
         if (CameraGO.transform.localEulerAngles.x < 345 && CameraGO.transform.localEulerAngles.x > 180)
         {
             Vector3 dir = CameraGO.transform.forward;
-            dir += new Vector3(0, dir.y, 0);
+            dir -= new Vector3(0, dir.y, 0);
 
             transform.position -= (2* dir * Time.deltaTime * speed);
         }

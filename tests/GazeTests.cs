@@ -15,12 +15,11 @@ namespace Tests
             level = Level.BuildPlayer(Vector3.zero);
         }
 
-        // A button face on a declared layer, since the gaze only focuses objects off layer 0.
+        // A button face on the Default layer.
         static GameObject Face(string name, float x)
         {
             var go = new GameObject(name);
             go.SetActive(false);
-            go.layer = Host.DeclareLayer("Buttons");
             go.transform.position = new Vector3(x, 1.7f, 5);
             Level.Box(go, Vector3.one);
             return go;

@@ -72,6 +72,9 @@ namespace Tests
             var level = LookingBack(Vector3.zero);
             var z = Zombie(new Vector3(0, 0, 8));
             Host.Step();
+            Assert.Equal(EnemyAI.State.Disabled, z.ObjectState);
+            Host.Run(4);
+            Assert.Equal(EnemyAI.State.Wait, z.ObjectState);
             var full = level.Player.Health;
             z.Follow(level.Player.transform);
             Assert.True(Host.RunUntil(() => level.Player.Health < full, 12));
@@ -148,6 +151,9 @@ namespace Tests
             Assert.Equal(2 / 3f, z.healthBar.fill.transform.localScale.x, 3);
             Host.Run(0.4f);
             Assert.False(z.agent.isStopped);
+            // A calm change still waits its random delay when the death comes.
+            z.actionRandomWaitTime = 1;
+            z.ObjectState = EnemyAI.State.ExploreArea;
             z.ReceiveDamage(2);
             Host.Run(0.1f);
             Assert.Equal(EnemyAI.State.TotalAnnihilation, z.ObjectState);
@@ -155,6 +161,7 @@ namespace Tests
             Assert.False(z.GetComponent<Collider>().enabled);
             Assert.Equal(2, z.gameObject.layer);
             Host.Run(3);
+            Assert.Equal(1, defeats);
             Assert.True(z == null);
         }
 

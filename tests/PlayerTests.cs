@@ -224,6 +224,13 @@ namespace Tests
             Assert.True(barrel.damagedState.activeSelf);
             Assert.False(barrel.defaultState.activeSelf);
             Assert.False(barrel.fireObject.activeSelf);
+
+            // A blast with no weapon item of its own sets a barrel off too.
+            var blasted = Thing("Barrel2", new Vector3(3, 0, 5)).AddComponent<ExplosingBarrel>();
+            blasted.fireObject = new GameObject("Fire2");
+            blasted.gameObject.SetActive(true);
+            blasted.OnFireTrigger(new GameObject("Blast").AddComponent<Explosion>().gameObject);
+            Assert.False(blasted.GetComponent<Collider>().enabled);
         }
 
         [Fact]
@@ -306,6 +313,9 @@ namespace Tests
             var part = arm.AddComponent<HitPart>();
             part.root = zombie;
             part.health = 2;
+            part.helmet = new GameObject("Helmet");
+            part.helmet.transform.SetParent(arm.transform, false);
+            var helmet = part.helmet;
             arm.SetActive(true);
             var head = Thing("Head", Vector3.zero);
             head.transform.SetParent(zombie.transform, false);
@@ -315,6 +325,8 @@ namespace Tests
             level.Head.transform.LookAt(arm.transform.position);
             Host.Step();
             Assert.Equal(3, zombie.health);
+            Assert.Null(helmet.transform.parent);
+            Assert.NotNull(helmet.GetComponent<Rigidbody>());
             Host.Run(0.3f);
             Assert.Equal(2, zombie.health);
             level.Head.transform.LookAt(head.transform.position);

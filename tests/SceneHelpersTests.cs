@@ -61,6 +61,10 @@ namespace Tests
             var gun = Put<WeaponController>("Gun");
             gun.mrk = marker;
             gun.cam = cam;
+            Level.BuildPlayer(new Vector3(50, 0, 0));
+            var walker = Put<TestWalk>("Walker");
+            walker.CameraGO = Go("Pitch");
+            walker.CameraGO.transform.localEulerAngles = new Vector3(30, 0, 0);
             Host.Step();
             Assert.True(label.transform.forward == Vector3.back);
             Assert.False(near.enabled);
@@ -72,6 +76,9 @@ namespace Tests
             Assert.Equal(11.3f, marker.yAngle, 1);
             Assert.Equal(2, GameObject.FindGameObjectWithTag("Ar").GetComponent<Camera>().depth);
             Assert.True(cam.transform.forward == gun.transform.forward);
+            // Looking down walks level ground.
+            Assert.Equal(0, walker.transform.position.y, 3);
+            Assert.True(walker.transform.position.z > 0.8f);
         }
 
         [Fact]
@@ -138,7 +145,9 @@ namespace Tests
             Assert.Contains(Host.Logs, l => l.Contains("NotificationGenerator.generateNotification(") && l.Contains("Test title"));
             Host.Run(1);
             Assert.InRange(tester.transform.position.y, -1.1f, -0.9f);
+            // A key held over two frames swaps the template once.
             Input.SetKey("2", true);
+            Host.Step();
             Host.Step();
             Input.SetKey("2", false);
             Input.SetKey("1", true);

@@ -78,7 +78,10 @@ namespace Tests
         // then the test hears the blocks.
         protected void AddScreens()
         {
-            StartScreen = Ui<SyranexStartSceneUI>("StartScreen", s => s.ErrorText.gameObject.SetActive(false));
+            StartScreen = Ui<SyranexStartSceneUI>("StartScreen", s => {
+                s.ErrorText.gameObject.SetActive(false);
+                s.ProgressbarForeground.fillAmount = 0;
+            });
             Panel = Ui<FNUIUserPanel>("UserPanel", p => {
                 p.SyranexNetworkRegisterURL = "https://register.example/";
                 p.SyranexNetworkAppURL = "https://store.example/app";

@@ -52,6 +52,15 @@ namespace Tests
             Assert.Equal("No network connection. Please connect to the internet.", StartScreen.ErrorText.text);
             Assert.False(StartScreen.ProgressBar.gameObject.activeSelf);
 
+            // The screen left with its scene hears no later start-up.
+            var left = StartScreen;
+            Host.Reset();
+            AddSdk();
+            Assert.True(Wait(() => Initialized));
+            Assert.Equal(0, left.ProgressbarForeground.fillAmount);
+            Initialized = false;
+            Progress.Clear();
+
             Host.Reset();
             Blocks.Clear();
             Server.Stop();
@@ -311,6 +320,10 @@ namespace Tests
             Panel.OnRegisterLinkClick();
             Assert.Contains("Log: OpenURL https://register.example/", Host.Logs);
             Assert.False(Panel.SyranexStoreInstallPanel.activeSelf);
+
+            Panel.OnSupportButtonLinkClick();
+            Assert.StartsWith("Log: OpenURL mailto:support@vendor.example?subject=Troubleshooting&body=Application%3a%20ZombieRails%0aDevice%3a%20Stand-in%20device%0a", Host.Logs.Last());
+            Assert.EndsWith("%0aPlease%20describe%20your%20issue%20here:", Host.Logs.Last());
         }
 
         [Fact]
@@ -337,6 +350,7 @@ namespace Tests
             Application.internetReachability = NetworkReachability.NotReachable;
             AddSdk();
             AddScreens();
+            var copy = Ui<FNUIBase>("Menu2", m => m.FreemiumRoot.SetActive(false));
             var vr = Object.FindObjectOfType<VR_canvasUIcontroller>();
             Host.Step();
             Host.Step();
@@ -345,6 +359,8 @@ namespace Tests
             Host.Run(0.5f);
             Assert.Equal(Color.white, Menu.mainUIgo.color);
             Assert.True(MenuOpen);
+            Assert.True(copy == null);
+            Assert.False(copy.FreemiumRoot.activeSelf);
 
             Menu.OnCloseUpwardButtonclick();
             Host.Step();

@@ -116,7 +116,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
                             PlayerPrefs.Save();
                             GetCurrentLocalization();
                         },
-                    OnFail));
+                    () => { OnFail(); GetCurrentLocalization(); }));
             }
             else
             {

@@ -35,7 +35,7 @@ namespace Assets.SyranexAPI.Scripts.UI
 
         /// <summary>
         /// The first instance becomes Instance. A later duplicate removes the component of
-        /// Instance's type on its own GameObject, yet still goes on to Init.
+        /// Instance's type on its own GameObject and goes no further.
         /// </summary>
         void Awake()
         {
@@ -49,6 +49,7 @@ namespace Assets.SyranexAPI.Scripts.UI
             else if (Instance != this)
             {
                 Destroy(gameObject.GetComponent(Instance.GetType()));
+                return;
             }
             // Init calls DontDestroyOnLoad again; calling it twice on the same object is harmless.
             DontDestroyOnLoad(gameObject);

@@ -472,6 +472,7 @@ namespace Assets.SyranexAPI.Scripts.UI
             {
                 Debug.Log("Valid email input");
                 RegistrationPanelStart.SetActive(false);
+                registrationProcessing = true;
 
                 SyranexAPI.Instance.StartCoroutine(SyranexAPI.Instance.CreateSyranexAccount(RegEmailInputField.text, OnSignUpDeviceSuccess, OnSignUpDeviceFail));
                 RegistrationPanelWait.SetActive(true);
@@ -525,6 +526,7 @@ namespace Assets.SyranexAPI.Scripts.UI
 
         public void OnSignUpDeviceSuccess()
         {
+            registrationProcessing = false;
 
             RegistrationInputError.SetActive(false);
             RegistrationPanelStart.SetActive(false);
@@ -667,9 +669,7 @@ namespace Assets.SyranexAPI.Scripts.UI
                     SystemInfo.deviceModel,
                     SystemInfo.operatingSystem);
             strBuilder.Append("mailto:support@vendor.example?subject=Troubleshooting&body=");
-            // The body is appended without URL escaping, so newlines and spaces from the device
-            // fields go into the mailto link as they are.
-            strBuilder.Append(strBodyBuilder);
+            strBuilder.Append(MyEscapeURL(strBodyBuilder));
             strBuilder.Append("Please%20describe%20your%20issue%20here:");
             Application.OpenURL(strBuilder.ToString());
         }

@@ -21,6 +21,12 @@ namespace Assets.SyranexAPI.Scripts.UI
             SyranexAPI.Instance.BlockApplication += OnBlockApplication;
         }
 
+        void OnDestroy()
+        {
+            SyranexAPI.InitializationProgressEvent -= OnInitializationProgressEvent;
+            SyranexAPI.Instance.BlockApplication -= OnBlockApplication;
+        }
+
         /// <summary>
         /// Unsubscribes on the first block, so only the first block reason is shown. Block types
         /// that are not listed leave the error text as it was.
