@@ -110,7 +110,7 @@ public class EffectOnOffController : MonoBehaviour
 	public List<AnimationControllerItem> AnimationItems;
 	public List<ObjectOnOff>ObjectsOnOff;
 	public bool LoopAllAudios;
-	int numer;
+	int audioIndex;
 	public List<AudioOnOff> AudioItem;
 
 	// Use this for initialization
@@ -118,7 +118,7 @@ public class EffectOnOffController : MonoBehaviour
 		// In loop mode the clips play in sequence forever, each waiting its own delay before it
 		// starts.
 		if (LoopAllAudios && AudioItem.Count > 0) {
-			StartCoroutine(soundWait(AudioItem[numer].delay));
+			StartCoroutine(soundWait(AudioItem[audioIndex].delay));
 		}
 	}
 
@@ -127,12 +127,12 @@ public class EffectOnOffController : MonoBehaviour
 	/// </summary>
 	IEnumerator soundWait(float time){
 		yield return new WaitForSeconds(time);
-		AudioItem [numer].Start ();
-		numer++;
-		if (numer >= AudioItem.Count) {
-			numer = 0;
+		AudioItem [audioIndex].Start ();
+		audioIndex++;
+		if (audioIndex >= AudioItem.Count) {
+			audioIndex = 0;
 		}
-		StartCoroutine(soundWait(AudioItem[numer].delay));
+		StartCoroutine(soundWait(AudioItem[audioIndex].delay));
 	}
 
 	// Update is called once per frame

@@ -59,7 +59,7 @@ public class EnemyAI : Trap
 	public float hitChance=1f;
 	public float fireChance=1f;
 	Vector2 roarTime = new Vector2(0,8);
-	float appacityToRoar = 1;
+	float roarChance = 1;
 	float delayToPlayFall = 1;
 	float delayToPlayEat = 0.8f;
 	//goal of attack
@@ -162,8 +162,8 @@ public class EnemyAI : Trap
 			ObjectState = State.Wait;
 		}
 		healthBar.SetValue(health/maxHealth);
-		// appacityToRoar is 1 and Random.value never exceeds 1, so the roar is always scheduled.
-		if (Random.value < appacityToRoar) {
+		// roarChance is 1 and Random.value never exceeds 1, so the roar is always scheduled.
+		if (Random.value < roarChance) {
 			StartCoroutine(Roar());
 		}
 	}
@@ -210,14 +210,14 @@ public class EnemyAI : Trap
 		if (ObjectState == State.MoveToPoint && agent.remainingDistance <= agent.stoppingDistance*2.1f && currentPointWay != null) {
 			if (currentPointWay.nexts.Count > 0) {
 				weightList = new List<float>();
-				float S = 0;
+				float totalWeight = 0;
 				foreach (ZombiePointWay item in currentPointWay.nexts) {
-					S+=item.weight;
+					totalWeight+=item.weight;
 					weightList.Add(item.weight);
 				}
 				// Weighted random pick: weights 1 and 3 give the second node a three-in-four
 				// chance.
-				float choice = Random.value*S;
+				float choice = Random.value*totalWeight;
 				int i = -1;
 				float before = 0;
 				int n=0;
@@ -289,11 +289,11 @@ public class EnemyAI : Trap
 		if (anim) {
 			OnDefeatWait();
 		} else {
-			OnDefetNoAnimation();
+			OnDefeatNoAnimation();
 		}
 	}
 
-	private void OnDefetNoAnimation(){
+	private void OnDefeatNoAnimation(){
 		ObjectState = State.TotalAnnihilation;
 		GetComponent<Collider>().enabled = false;
 		agent.enabled = false;
@@ -340,20 +340,20 @@ public class EnemyAI : Trap
 	/// </summary>
 	public void Scan(){
 		if(ObjectState==State.FindInterest){
-			float summ=0;
+			float bestScore=0;
 			Collider[] viewList=Physics.OverlapSphere(transform.position,scanRadius);
 			foreach (var item in viewList) {
-				ObjectOfInterest Q=item.GetComponent<ObjectOfInterest>();
-				if(Q!=null && Q.IsInterestingFor(this) && Q.type!=ObjectOfInterest.Type.Player){
+				ObjectOfInterest interest=item.GetComponent<ObjectOfInterest>();
+				if(interest!=null && interest.IsInterestingFor(this) && interest.type!=ObjectOfInterest.Type.Player){
 					// Interest falls with distance, e.g. coef 10 at 5 units scores 2.
-					float W=Q.interestCoef/Vector3.Distance(item.transform.position,transform.position);
-					if(W>summ){
-						summ=W;
-						interestedIn=Q;
+					float score=interest.interestCoef/Vector3.Distance(item.transform.position,transform.position);
+					if(score>bestScore){
+						bestScore=score;
+						interestedIn=interest;
 					}
 				}
 			}
-			interestingIn();
+			GoToInterest();
 			return;
 		}
 		if(ObjectState==State.Disabled){
@@ -383,23 +383,23 @@ public class EnemyAI : Trap
 
 	public void ViewAct(List<Collider>viewList){
 		if(ObjectState==State.FindInterest){
-			float summ=0;
+			float bestScore=0;
 			foreach (var item in viewList) {
-				ObjectOfInterest Q=item.GetComponent<ObjectOfInterest>();
-				if(Q!=null && Q.IsInterestingFor(this)){
-					float W=Q.interestCoef/Vector3.Distance(item.transform.position,transform.position);
-					if(W>summ){
-						summ=W;
-						interestedIn=Q;
+				ObjectOfInterest interest=item.GetComponent<ObjectOfInterest>();
+				if(interest!=null && interest.IsInterestingFor(this)){
+					float score=interest.interestCoef/Vector3.Distance(item.transform.position,transform.position);
+					if(score>bestScore){
+						bestScore=score;
+						interestedIn=interest;
 					}
 				}
 			}
-			interestingIn();
+			GoToInterest();
 			return;
 		}
 	}
 	
-	private void interestingIn(){
+	private void GoToInterest(){
 		if(interestedIn!=null){
 			ObjectState=State.Walk;
 			if(agent.enabled){
@@ -419,14 +419,14 @@ public class EnemyAI : Trap
 	/// </summary>
 	public void AlertFrom(ObjectOfInterest obj){
 		if(IsActive && canAttack && obj.IsInterestingFor(this)){
-			float C=0;
+			float currentScore=0;
 			if(interestedIn!=null){
-				C=interestedIn.interestCoef/Vector3.Distance(interestedIn.transform.position,transform.position);
+				currentScore=interestedIn.interestCoef/Vector3.Distance(interestedIn.transform.position,transform.position);
 			}
-			float G=obj.interestCoef/Vector3.Distance(obj.transform.position,transform.position);
-			if(G>=C){
+			float newScore=obj.interestCoef/Vector3.Distance(obj.transform.position,transform.position);
+			if(newScore>=currentScore){
 				interestedIn=obj;
-				interestingIn();
+				GoToInterest();
 			}
 		}
 	}

@@ -33,7 +33,7 @@ public class FatBossController : MonoBehaviour {
         live = true;
         healthBar.SetValue(life/maxHealth);
         StartCoroutine(MoveZombie());
-        goaling();
+        SetGoal();
     }
 
     IEnumerator MoveZombie()
@@ -53,7 +53,7 @@ public class FatBossController : MonoBehaviour {
             roar.Play();
     }
 
-    void goaling()
+    void SetGoal()
     {
         // points needs at least num+1 entries; since num wraps at 4, at least four points are
         // needed.
@@ -81,13 +81,13 @@ public class FatBossController : MonoBehaviour {
     IEnumerator CBorn()
     {
         // Speed and turn rate are saved and zeroed so the agent stands still while Update turns
-        // the boss toward rot1; both are restored at the end.
-        float temp = _agent.speed;
+        // the boss toward faceRotation; both are restored at the end.
+        float savedSpeed = _agent.speed;
         _agent.speed = 0;
-        float temp2 = _agent.angularSpeed;
+        float savedAngularSpeed = _agent.angularSpeed;
         _agent.angularSpeed = 0;
         // The facing is fixed from where the player stands at arrival.
-        rot1 = Quaternion.LookRotation(PlayerHero.instance.transform.position - transform.position);
+        faceRotation = Quaternion.LookRotation(PlayerHero.instance.transform.position - transform.position);
         yield return new WaitForSeconds(1);
         yield return new WaitForSeconds(1);
         // Death during the wait ends the coroutine with the agent left at zero speed.
@@ -102,10 +102,10 @@ public class FatBossController : MonoBehaviour {
         if (num == 4)
             num = 0;
         Debug.Log("new num " + num);
-        goaling();
+        SetGoal();
         stopToborn = false;
-        _agent.speed = temp;
-        _agent.angularSpeed = temp2;
+        _agent.speed = savedSpeed;
+        _agent.angularSpeed = savedAngularSpeed;
     }
     // Update is called once per frame
     void Update()
@@ -124,10 +124,10 @@ public class FatBossController : MonoBehaviour {
         }
         if (stopToborn)
         {
-            transform.rotation = Quaternion.Slerp(transform.rotation, rot1, Time.deltaTime * 2);
+            transform.rotation = Quaternion.Slerp(transform.rotation, faceRotation, Time.deltaTime * 2);
         }
     }
-    Quaternion rot1;
+    Quaternion faceRotation;
 
     public void OnFireBoss()
     {

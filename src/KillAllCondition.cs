@@ -19,18 +19,18 @@ public class KillAllCondition : ConditionState {
     }
 
     void CheckDeads() {
-        bool t1 = false;
+        bool blocked = false;
         foreach (StageTriggerWave wave in stageCont.ztwList) {
             // A wave still blocks while dead count differs from its list size, or while it has
             // spawns remaining.
             if (wave.zombieList.Count != wave.deadZombie || wave.count >= 1) {
-                t1 = true;
+                blocked = true;
                 break;
             }
         }
-        _open = !t1;
+        _open = !blocked;
         // Checking stops as soon as the condition opens.
-        work = t1;
+        work = blocked;
     }
 
     void Update() {

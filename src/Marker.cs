@@ -39,8 +39,8 @@ public class Marker : MonoBehaviour {
 			} else {
 				// Takes the last object tagged "Ar"; if none exists yet myCam stays null and the next
 				// frame looks again.
-				foreach (GameObject kie in GameObject.FindGameObjectsWithTag("Ar")) {
-					myCam = kie.transform;
+				foreach (GameObject arObject in GameObject.FindGameObjectsWithTag("Ar")) {
+					myCam = arObject.transform;
 				}
 				if (myCam != null) {
 					myCam.GetComponent<Camera>().depth = 2;

@@ -6,7 +6,7 @@ public class ShakeIt : MonoBehaviour
     Vector3 startPos;
     bool work;
     Vector3 dir;
-    float koff, allTime, lostTime;
+    float amplitude, allTime, timeLeft;
 
 	void Start ()
     {
@@ -18,9 +18,9 @@ public class ShakeIt : MonoBehaviour
     {
 	    if(work)
         {
-            lostTime -= Time.deltaTime;
-            koff = lostTime / allTime + 0.125f;
-            if (lostTime < 0)
+            timeLeft -= Time.deltaTime;
+            amplitude = timeLeft / allTime + 0.125f;
+            if (timeLeft < 0)
             {
                 work = false;
 
@@ -30,7 +30,7 @@ public class ShakeIt : MonoBehaviour
             {
                 // Phase runs from 2.5π down to 0. Amplitude fades from 1.125 times dir to 0.125
                 // times dir.
-                transform.localPosition = startPos + Mathf.Sin(lostTime / allTime * 10f / 4f * 3.1415926f) * dir * koff;
+                transform.localPosition = startPos + Mathf.Sin(timeLeft / allTime * 10f / 4f * Mathf.PI) * dir * amplitude;
             }
         }
 	}
@@ -42,7 +42,7 @@ public class ShakeIt : MonoBehaviour
         {
             work = true;
             startPos = transform.localPosition;
-            lostTime = time;
+            timeLeft = time;
             allTime = time;
             dir = _dir;
         }

@@ -101,54 +101,54 @@ public class StageTriggerWave : ZombieTriggerWave
         // Spawns at the wave's own position. The chosen start point is only a move target.
         GameObject go = Instantiate(ZombiePrefab, transform.position, new Quaternion()) as GameObject;
 
-        UnityEngine.AI.NavMeshAgent znma = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
-        if (znma != null)
+        UnityEngine.AI.NavMeshAgent zombieAgent = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        if (zombieAgent != null)
         {
-            znma.avoidancePriority =
+            zombieAgent.avoidancePriority =
                 (int)(Random.value * (zombiMas.y - zombiMas.x) + zombiMas.x);
         }
 
         go.transform.parent = transform;
 
-        EnemyAI znm = go.GetComponent<EnemyAI>();
-        if (znm != null)
+        EnemyAI zombie = go.GetComponent<EnemyAI>();
+        if (zombie != null)
         {
-            this.StartCoroutine(MoveZombie(go, znma));
-            zombieList.Add(znm);
+            this.StartCoroutine(MoveZombie(go, zombieAgent));
+            zombieList.Add(zombie);
 
             if (followPlayer)
             {
-                znm.Follow(PlayerHero.instance.transform);
+                zombie.Follow(PlayerHero.instance.transform);
             }
             else
             {
-                znm.MoveTo(StartPoints[id]);
+                zombie.MoveTo(StartPoints[id]);
             }
             // Speed is zombieSpeed minus up to zombieSpeedOffset: 3 with an offset of 1 gives 2 to
             // 3.
-            znm.walkSpeed = zombieSpeed - UnityEngine.Random.Range(0, zombieSpeedOffset);
-            znm.onTotalDefeat = () => { Report(); };
+            zombie.walkSpeed = zombieSpeed - UnityEngine.Random.Range(0, zombieSpeedOffset);
+            zombie.onTotalDefeat = () => { Report(); };
 
             if (maxZombHealth > 0)
             {
-                znm.maxHealth = maxZombHealth;
-                znm.health = maxZombHealth;
+                zombie.maxHealth = maxZombHealth;
+                zombie.health = maxZombHealth;
             }
-            znm.GetComponent<Collider>().isTrigger = true;
+            zombie.GetComponent<Collider>().isTrigger = true;
         }
         return true;
     }
 
-    IEnumerator MoveZombie(GameObject obj, UnityEngine.AI.NavMeshAgent znma)
+    IEnumerator MoveZombie(GameObject obj, UnityEngine.AI.NavMeshAgent zombieAgent)
     {
         // The agent is switched off around the move so the new position is applied.
-        znma.enabled = false;
+        zombieAgent.enabled = false;
         obj.transform.position = transform.position;
-        znma.enabled = true;
+        zombieAgent.enabled = true;
         yield return null;
     }
 
-    protected override IEnumerator GenerateZombieCorotine()
+    protected override IEnumerator GenerateZombieCoroutine()
     {
         yield return null;
     }

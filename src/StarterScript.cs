@@ -7,10 +7,10 @@ public class StarterScript : MonoBehaviour
     public List<GameObject> prefabsList;
     void Start ()
     {
-        foreach (var gameObject in prefabsList)
+        foreach (var prefab in prefabsList)
         {
             // Spawns a copy of each prefab at that prefab's own position and rotation.
-            Instantiate(gameObject, gameObject.transform.position, gameObject.transform.rotation);
+            Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
         }
     }
     

@@ -28,14 +28,14 @@ public class ZombieTriggerWave : TriggerDirSetup
         // deadZombie starts one below count, and each Report lowers it (count 10 → 9).
         deadZombie = count - 1;
 
-        StartCoroutine(GenerateZombieCorotine());
+        StartCoroutine(GenerateZombieCoroutine());
     }
 
 
 
 
 
-    protected virtual IEnumerator GenerateZombieCorotine()
+    protected virtual IEnumerator GenerateZombieCoroutine()
     {
 
         // The coroutine restarts itself every 10 seconds until GenerateZombie returns false, which
@@ -43,7 +43,7 @@ public class ZombieTriggerWave : TriggerDirSetup
         if (GenerateZombie())
         {
             yield return new WaitForSeconds(10);
-            StartCoroutine(GenerateZombieCorotine());
+            StartCoroutine(GenerateZombieCoroutine());
         }
     }
 
