@@ -28,11 +28,11 @@ public class ContainerObject : DefaultObject {
         if (UnityEngine.Random.value <= getItemChance && itemsCanGet.Count > 0) { // get item
             int item_id = UnityEngine.Random.Range(0, itemsCanGet.Count);
             // Spawns one unit above the spawn point along its up direction, with zero rotation.
-            obj = (GameObject)Instantiate(itemsCanGet[item_id], spaunPoint.position + spaunPoint.up, default(Quaternion));
+            obj = Instantiate(itemsCanGet[item_id], spaunPoint.position + spaunPoint.up, default(Quaternion));
             Debug.Log("Get good item!");
         } else if(nothingItems.Count > 0){ // nothing
             int item_id = UnityEngine.Random.Range(0, nothingItems.Count);
-            obj = (GameObject)Instantiate(nothingItems[item_id], spaunPoint.position + spaunPoint.up, default(Quaternion));
+            obj = Instantiate(nothingItems[item_id], spaunPoint.position + spaunPoint.up, default(Quaternion));
             Debug.Log("Bad good item!");
         }
 

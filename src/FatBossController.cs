@@ -64,7 +64,7 @@ public class FatBossController : MonoBehaviour {
     void born()
     {
         timer = Time.time;
-        GameObject go = (GameObject)Instantiate(girlPrefab, transform.position, transform.rotation);
+        GameObject go = Instantiate(girlPrefab, transform.position, transform.rotation);
         go.name = go.name + "_fromBoss";
         // Toggling the agent around the position set makes the spawned zombie start on the navmesh
         // at the boss.

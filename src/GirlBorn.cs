@@ -18,7 +18,7 @@ public class GirlBorn : MonoBehaviour {
     public IEnumerator Change()
     {
         yield return new WaitForSeconds(timeBorn);
-        var obj = (GameObject)Instantiate(girlPrefab, transform.position, transform.rotation);
+        var obj = Instantiate(girlPrefab, transform.position, transform.rotation);
         // Toggling the agent binds it to the navmesh at the spawn point.
         obj.GetComponent<NavMeshAgent>().enabled = false;
         obj.GetComponent<NavMeshAgent>().enabled = true;

@@ -24,7 +24,7 @@ public class HUDManager : MonoBehaviour {
 			AmmoText.text = string.Format("{0}/{1}", count, clipSize);
 		}
 		// 5 of 10 gives 0.51. A full clip gives 1.01, which Image clamps to 1.
-		animateTo(AmmoFill, "fillAmount", (float)count / (float) clipSize + 0.01f, tweenLength);
+		animateTo(AmmoFill, "fillAmount", (float)count / clipSize + 0.01f, tweenLength);
 	}
 
 	public void DisplayReload(float duration) {
@@ -43,7 +43,7 @@ public class HUDManager : MonoBehaviour {
 			HealthText.text = string.Format("{0}/{1}", Mathf.Max(0, current), max);
 		}
 		// Only the text clamps at zero. A fill of -5/100 gives -0.04, which Image clamps to 0.
-		animateTo(HealthFill, "fillAmount", (float)current / (float)max + 0.01f, tweenLength);
+		animateTo(HealthFill, "fillAmount", (float)current / max + 0.01f, tweenLength);
 	}
 		
 	private void waitAndAnimateTo(float waitTime, object obj, string fieldName, float targetValue, float time) {

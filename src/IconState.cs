@@ -19,7 +19,7 @@ public class IconState : MonoBehaviour {
     void Start() {
         int count = SetStartCount();
         for (int x = 0; x < count; x++) {
-            GameObject new_item = (GameObject)Instantiate(bulletIconPrefab);
+            GameObject new_item = Instantiate(bulletIconPrefab);
             bullets.Add(new_item);
             new_item.transform.parent = transform;
             new_item.transform.localPosition = new Vector3(0f, 0.5f * x, 0f);

@@ -87,7 +87,7 @@ public class PlayerHero : MonoBehaviour {
                 if (bloodImage != null) {
                     // Blood overlay opacity grows as health drops, e.g. 3 of 10 health gives alpha
                     // 0.7.
-                    bloodDefaultColor.a = 1 - (float)_health / (float)Stats.MaxHealth;
+                    bloodDefaultColor.a = 1 - (float)_health / Stats.MaxHealth;
                     bloodImage.color = bloodDefaultColor;
                 }
             }

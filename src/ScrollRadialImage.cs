@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class ScrollRadialImage : MonoBehaviour {
+public class ScrollRadialImage : MonoBehaviour {
 
     float _range;
     [Range(0f,1f)]
@@ -50,10 +50,10 @@ public partial class ScrollRadialImage : MonoBehaviour {
     void Start()
     {
         _lastRange = range;
-        MeshFilter sourceCode = (MeshFilter)this.gameObject.GetComponent(typeof(MeshFilter));
+        MeshFilter meshFilter = GetComponent<MeshFilter>();
         // MeshFilter.mesh gives this object its own mesh instance, so edits do not reach other
         // objects.
-        viewedModel = sourceCode.mesh;
+        viewedModel = meshFilter.mesh;
         changeMesh();
     }
     public void setNewRange()
@@ -88,7 +88,7 @@ public partial class ScrollRadialImage : MonoBehaviour {
             }
         }
 
-        var dpr = (float)d / (float)da;
+        var dpr = d / da;
 
         var mP = (p1 - p0)*dpr + p0;
         return mP;

@@ -35,8 +35,8 @@ public class ShowPath : MonoBehaviour {
     Vector3 lastPoint;
 	// Use this for initialization
 	void Start () {
-        MeshFilter sourceCode = (MeshFilter)this.gameObject.GetComponent(typeof(MeshFilter));
-        viewedModel = sourceCode.mesh;
+        MeshFilter meshFilter = GetComponent<MeshFilter>();
+        viewedModel = meshFilter.mesh;
 	}
 	
 	// Update is called once per frame
@@ -51,18 +51,18 @@ public class ShowPath : MonoBehaviour {
         
             // RaycastAll has unlimited length, uses all layers, and returns hits unordered, so the
             // first Ground hit in the array is used, not the nearest.
-            var rays = Physics.RaycastAll(aimRay);
-            foreach (var ray in rays)
+            var hits = Physics.RaycastAll(aimRay);
+            foreach (var hit in hits)
             {
-                if (((Transform) ray.transform).tag == "Ground")
+                if (hit.transform.tag == "Ground")
                 {
                     // The mesh is rebuilt only after the hit moves more than 0.2 units; a zero
                     // lastPoint forces the first build.
-                    if (Vector3.Distance(lastPoint, ray.point) > dist || lastPoint==Vector3.zero)
+                    if (Vector3.Distance(lastPoint, hit.point) > dist || lastPoint==Vector3.zero)
                     {
-                        Debug.Log(ray.point);
+                        Debug.Log(hit.point);
                         // The tip is kept as an offset from this object with y flattened to 0.
-                        pointc = ray.point - transform.position;
+                        pointc = hit.point - transform.position;
                         pointc = new Vector3(pointc.x, 0f, pointc.z);
                         // The base points are unit perpendiculars to the tip in XZ: a tip at
                         // (0,0,5) gives (-1,0,0) and (1,0,0).
@@ -78,7 +78,7 @@ public class ShowPath : MonoBehaviour {
                         viewedModel.triangles = triangles;
                         viewedModel.uv = UVs;
                         viewedModel.RecalculateBounds();
-                        lastPoint = ray.point;
+                        lastPoint = hit.point;
                     }
                     break;
                 }

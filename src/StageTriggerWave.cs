@@ -99,7 +99,7 @@ public class StageTriggerWave : ZombieTriggerWave
         }
 
         // Spawns at the wave's own position. The chosen start point is only a move target.
-        GameObject go = Instantiate(ZombiePrefab, transform.position, new Quaternion()) as GameObject;
+        GameObject go = Instantiate(ZombiePrefab, transform.position, new Quaternion());
 
         UnityEngine.AI.NavMeshAgent zombieAgent = go.GetComponent<UnityEngine.AI.NavMeshAgent>();
         if (zombieAgent != null)
