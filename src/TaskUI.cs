@@ -91,17 +91,17 @@ public class TaskUI : MonoBehaviour {
 
         // Each count is weighted by its own score value, e.g. 4 kills, 2 headshots and 1 grenade
         // kill at 1, 3 and 1 give 4 + 6 + 1 = 11.
-        int score1 = zombiesKilled * zombiesKilledScore;
-        int score2 = grenadeKills * grenadeKillsScore;
-        int score3 = headShots * headShotsScore;
-        int score = score1 + score2 + score3;
+        int killPoints = zombiesKilled * zombiesKilledScore;
+        int grenadePoints = grenadeKills * grenadeKillsScore;
+        int headShotPoints = headShots * headShotsScore;
+        int score = killPoints + grenadePoints + headShotPoints;
         int kills = zombiesKilled + headShots + grenadeKills;
         // Rounded to hundredths of a second, e.g. 12.3456 s gives 1235 / 100 = 12.35.
         float time = Mathf.RoundToInt((Time.time - _gameTime) * 100f) / 100f;
         SetInfo("Results. " +
-            "\nKilled: " + zombiesKilled + "; Score: +" + score1 +
-            "\nHeadshot: " + headShots + "; Score: +" + score3 +
-            "\nGranade kills: " + grenadeKills + "; Score: +" + score2 +
+            "\nKilled: " + zombiesKilled + "; Score: +" + killPoints +
+            "\nHeadshot: " + headShots + "; Score: +" + headShotPoints +
+            "\nGranade kills: " + grenadeKills + "; Score: +" + grenadePoints +
             "\nTotal: " + kills + "\nTime: " + time + " sec.");
         // Stored as the last game; SetStartText compares it with the best game the next time it
         // runs.
