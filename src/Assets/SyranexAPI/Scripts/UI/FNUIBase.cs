@@ -104,7 +104,7 @@ namespace Assets.SyranexAPI.Scripts.UI
                     string[] trialEndEvent = new string[10];
                     trialEndEvent[0] = "Trial";
                     trialEndEvent[1] = "End";
-                    SyranexAPIEvents.Instance.SendCustomEvent(27, trialEndEvent, string.Empty);
+                    SyranexAPIEvents.Instance.SendCustomEvent(SyranexAPIEvents.EventType.Registration, trialEndEvent, string.Empty);
                     string[] commonTrialEndEvent = new string[10];
                     commonTrialEndEvent[0] = "Trial";
                     commonTrialEndEvent[1] = "End";
