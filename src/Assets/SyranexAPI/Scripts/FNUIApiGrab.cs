@@ -63,25 +63,25 @@ namespace Assets.SyranexAPI.Scripts
         txt.text = fgPrice;
         break;
       case EGrabType.SmallPrice:
-        string smPriceval = SyranexAPIBilling.Instance.PurchaseTarget.LocalizedPrice;
+        string smPriceNumber = SyranexAPIBilling.Instance.PurchaseTarget.LocalizedPrice;
         // The suffix defaults to " $". For "4.99 USD", the number is "4.99" and the suffix becomes
         // " USD".
-        string smPriceVal = " $";
-        if (smPriceval.Contains (" ")) {
-          string[] splitSmPrice = smPriceval.Split (new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
-          smPriceval = splitSmPrice [0];
+        string smPriceSuffix = " $";
+        if (smPriceNumber.Contains (" ")) {
+          string[] splitSmPrice = smPriceNumber.Split (new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+          smPriceNumber = splitSmPrice [0];
           if (splitSmPrice.Length > 1)
-            smPriceVal = " " + splitSmPrice [splitSmPrice.Length - 1];
+            smPriceSuffix = " " + splitSmPrice [splitSmPrice.Length - 1];
         }
 
         float smPriceInitialFloat = 0;
         // When parsing fails the value stays 0, which hides both the text and the image.
-        float.TryParse (smPriceval, out smPriceInitialFloat);
+        float.TryParse (smPriceNumber, out smPriceInitialFloat);
         if (smPriceInitialFloat != 0) {
           // Turns the discounted price back into the full price. For example 4.99 at 30% gives
           // 4.99 / 70 * 100 = 7.13. A discount of 100 divides by zero.
-          smPriceInitialFloat = smPriceInitialFloat / (100 - SyranexAPI.Instance.DiscountPercent) * (100);
-          txt.text = smPriceInitialFloat + smPriceVal;
+          smPriceInitialFloat = smPriceInitialFloat / (100 - SyranexAPI.Instance.DiscountPercent) * 100;
+          txt.text = smPriceInitialFloat + smPriceSuffix;
           img.enabled = true;
         } else {
           txt.text = string.Empty;
@@ -89,11 +89,11 @@ namespace Assets.SyranexAPI.Scripts
         }
         break;
       case EGrabType.DiscountBadge:
-        int dbdsc = SyranexAPI.Instance.DiscountPercent;
-        if (dbdsc > 0) {
+        int discount = SyranexAPI.Instance.DiscountPercent;
+        if (discount > 0) {
           img.enabled = true;
           if (txt)
-          txt.text = dbdsc + "%";
+          txt.text = discount + "%";
         }
         else {
           img.enabled = false;

@@ -253,19 +253,19 @@ namespace Assets.SyranexAPI.Scripts
                     {
                         return;
                     }
-                    GoogleProductTemplate ongp = new GoogleProductTemplate();
-                    ongp.SKU = SyranexAPI.Instance.FullGameInApp;
-                    AndroidNativeSettings.Instance.InAppProducts.Add(ongp);
+                    GoogleProductTemplate fullGameProduct = new GoogleProductTemplate();
+                    fullGameProduct.SKU = SyranexAPI.Instance.FullGameInApp;
+                    AndroidNativeSettings.Instance.InAppProducts.Add(fullGameProduct);
                     break;
 
                 case SyranexAPI.FreemiumType.CustomInApps:
                 case SyranexAPI.FreemiumType.Currency:
                     // The custom and currency branch has no duplicate check; each call adds every
                     // id from InAppProductIDs again.
-                    foreach (string fullGameInApp in SyranexAPI.Instance.InAppProductIDs)
+                    foreach (string inAppProductID in SyranexAPI.Instance.InAppProductIDs)
                     {
                         GoogleProductTemplate gp = new GoogleProductTemplate();
-                        gp.SKU = fullGameInApp;
+                        gp.SKU = inAppProductID;
                         AndroidNativeSettings.Instance.InAppProducts.Add(gp);
                     }
                     break;

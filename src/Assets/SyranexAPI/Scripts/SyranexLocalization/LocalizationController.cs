@@ -41,7 +41,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
             _localizationPath = Application.persistentDataPath + "/Localization";
             Debug.Log(_localizationPath);
             _defaultEngLocalizationPath = Application.persistentDataPath + "/Localization/" + "English" + ".txt";
-            GetLocaliztion();
+            GetLocalization();
         }
 
         /// <summary>
@@ -67,10 +67,10 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
             }
             else
             {
-                TextAsset localzationFile = Resources.Load<TextAsset>(_startEngLocalizationPath);
-                if (localzationFile != null)
+                TextAsset localizationFile = Resources.Load<TextAsset>(_startEngLocalizationPath);
+                if (localizationFile != null)
                 {
-                    _localizationText = localzationFile.text;
+                    _localizationText = localizationFile.text;
                     SyranexLocalization.SetLanguage(_localizationText);
                     return;
                 }
@@ -95,7 +95,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
         /// English is fetched before the device language, so OnFail always finds something once one
         /// English download has succeeded.
         /// </summary>
-        private void GetLocaliztion()
+        private void GetLocalization()
         {
             int localizationVersion = PlayerPrefs.GetInt("Localization_" + SystemLanguage.English, 0);
 

@@ -286,8 +286,8 @@ namespace Assets.SyranexAPI.Scripts.UI
 
             bool fail = false;
 
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
@@ -314,7 +314,7 @@ namespace Assets.SyranexAPI.Scripts.UI
 
             // Releases the Java references on both paths. The intent is disposed only if one was
             // obtained.
-            up.Dispose();
+            unityPlayer.Dispose();
             currentActivity.Dispose();
             packageManager.Dispose();
             if (launchIntent != null)
@@ -664,12 +664,12 @@ namespace Assets.SyranexAPI.Scripts.UI
         public void OnSupportButtonLinkClick()
         {
             var strBuilder = new System.Text.StringBuilder();
-            var strBodyBuilder = string.Format("Application: {0}\nDevice: {1}\nOperating System: {2}\n",
+            var body = string.Format("Application: {0}\nDevice: {1}\nOperating System: {2}\n",
                     Application.productName,
                     SystemInfo.deviceModel,
                     SystemInfo.operatingSystem);
             strBuilder.Append("mailto:support@vendor.example?subject=Troubleshooting&body=");
-            strBuilder.Append(MyEscapeURL(strBodyBuilder));
+            strBuilder.Append(MyEscapeURL(body));
             strBuilder.Append("Please%20describe%20your%20issue%20here:");
             Application.OpenURL(strBuilder.ToString());
         }
